@@ -5,10 +5,8 @@ using System.Windows.Forms;
 using ZSDK_API.Comm;
 using ZSDK_API.Discovery;
 using ZSDK_API.Printer;
-using ZSDK_API.Zpl;
 
 using PrivaNor.Utility;
-using PrivaNor.Printing;
 using PrivaNor.Properties;
 using PrivaNor.Widgets;
 using PrivaNor.Panels.Backend;

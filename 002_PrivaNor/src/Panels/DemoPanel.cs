@@ -37,7 +37,7 @@ namespace PrivaNor.Panels
                                                                               // Only the top panel is checked. GetTop returns null
                                                                               // on an empty stack, which fails the "is" test, so a
                                                                               // panel is pushed in that case.
-                                                                              PanelBaseA topPanel = PanelManager.getInstance().GetTop();
+                                                                              PanelBase topPanel = PanelManager.getInstance().GetTop();
                                                                               if ( !(topPanel is AssetTagPanel) )
                                                                               {
                                                                                   // only allow one instance of an AssetTagPanel

@@ -40,7 +40,10 @@ namespace PrivaNor.Panels
         public virtual void BringPanelToFront()
         {
             this.BringToFront();
-            this.Focus();
+            // Under Mono the focus goes on to a child control and the panel's own OnGotFocus,
+            // which sets the title and the menu items, is not raised: raise it here.
+            if (!this.Focus())
+                OnGotFocus(EventArgs.Empty);
         }
 
         public virtual void Cleanup()

@@ -258,7 +258,7 @@ namespace PrivaNor.Utility
         {
             ZebraPrinter printerInstance = null;
 
-            if (PrivaNorOptions.GetInstance().DetectPrinterLanguage == PrivaNorOptions.PrinterLanguageDetection.Automatic)
+            if (PrivaNorOptions.GetInstance().DetectPrinterLanguage == PrivaNorOptions.PrinterLanguageDetection.Auto)
             {
                 printerInstance = ZebraPrinterFactory.GetInstance(zebraPrinterConnection);
             }

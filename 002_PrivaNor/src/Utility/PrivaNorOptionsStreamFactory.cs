@@ -13,9 +13,9 @@ namespace PrivaNor.Utility
 
         /// <summary>
         /// The options file sits next to the executing assembly, in the directory taken from its
-        /// CodeBase path.
+        /// Location path.
         /// </summary>
-        private readonly string PrivaNorOptionsStoreFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\ZebraUtiltiesOptions.xml";
+        private readonly string PrivaNorOptionsStoreFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\ZebraUtiltiesOptions.xml";
         
         protected PrivaNorOptionsStreamFactory() { }
         

@@ -15,7 +15,7 @@ namespace PrivaNor.Panels.Backend
         /// <summary>
         /// The four paths are checked in order. A format already on the printer is recalled by
         /// name. Contents that define a format are downloaded, then recalled by the extracted name,
-        /// and nothing prints if no name is found. File contents get variables merged in and are
+        /// and nothing prints if no name is found. Built-in formats get variables merged in and are
         /// sent quantity times. Anything else is sent once as is, ignoring vars and quantity.
         /// </summary>
         public void printFormat(FormatDescription formatDescription, Dictionary<int, String> vars, int quantity)
@@ -33,7 +33,7 @@ namespace PrivaNor.Panels.Backend
                     PrinterController.getPrinterController().printFormat(formatName, vars, quantity);
                 }
             }
-            else if (formatDescription.formatSource == FORMAT_SOURCE.FILE)
+            else if (formatDescription.formatSource == FORMAT_SOURCE.CANNED)
             {
                 String mergedFormat = mergeVariables(formatDescription, vars);
                 if (!mergedFormat.Equals(String.Empty))

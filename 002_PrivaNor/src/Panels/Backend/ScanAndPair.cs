@@ -9,9 +9,6 @@ using ZSDK_API.Util.Internal.ZebraPlatformUtil;
 
 namespace PrivaNor.Panels.Backend
 {
-    public delegate void PrinterConnectionEstablished(DiscoveredPrinterBluetooth discoveredPrinter);
-    public delegate void ScannedAddress(string macOrFriendlyName);
-    public delegate void PrinterConnectionFailed(string errorMessage);
 
     /// <summary>
     /// Waits for one barcode, then looks for a discovered Bluetooth printer whose address or
