@@ -32,7 +32,9 @@ namespace PrivaNor.Tests
                     return;
                 started = true;
                 Directory.CreateDirectory(Folder);
-                AppDomain.CurrentDomain.ProcessExit += delegate { foreach (Process p in processes) try { p.Kill(); } catch (Exception) { } };
+                EventHandler stop = delegate { foreach (Process p in processes) try { p.Kill(); } catch (Exception) { } };
+                AppDomain.CurrentDomain.ProcessExit += stop;
+                AppDomain.CurrentDomain.DomainUnload += stop;
                 string formats = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "stubs", "PrinterStandIn", "formats");
                 run("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrinterStandIn.exe") + " --address " + Zpl + " --language ZPL --name \"Test ZPL\" --capture " + capture(Zpl) + " --formats " + Path.Combine(formats, "zpl"));
                 run("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrinterStandIn.exe") + " --address " + Cpcl + " --language CPCL --width 384 --capture " + capture(Cpcl) + " --formats " + Path.Combine(formats, "cpcl"));

@@ -6,5 +6,8 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 bash "$top/build.sh"
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 cd "$top/bin"
+status=0
 MONO_IOMAP=all LD_PRELOAD="$top/bin/libptyioctl.so" xvfb-run -a -s "-screen 0 240x320x24" \
-  mono "$runner" PrivaNor.Tests.dll -noshadow -parallel none "$@"
+  mono "$runner" PrivaNor.Tests.dll -noshadow -parallel none "$@" || status=$?
+pkill -f "privanor-tests-" || true   # stand-ins and links that the tests started
+exit $status
