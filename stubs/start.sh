@@ -18,8 +18,8 @@ mono "$top/bin/PrinterStandIn.exe" --address 127.0.0.3 --language CPCL --name "N
   --capture "$run/capture-cpcl.bin" --formats "$top/stubs/PrinterStandIn/formats/cpcl" --status "${PRINTER_STATUS:-ready}" &
 pids+=($!)
 sleep 1
-link() { # device path, printer address: a pty that reconnects to the printer each time it is opened
-  (while :; do socat pty,raw,echo=0,link="$1",wait-slave tcp:"$2":9100 2>/dev/null || sleep 1; done) &
+link() { # device path, printer address: a pty bridged to the printer, kept across reopenings
+  socat pty,raw,echo=0,link="$1",wait-slave,ignoreeof tcp:"$2":9100 &
   pids+=($!)
 }
 link /dev/ttyUSB9 127.0.0.2

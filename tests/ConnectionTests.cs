@@ -76,16 +76,24 @@ namespace PrivaNor.Tests
         public void SerialConnectGoesThroughTheDeviceLink()
         {
             string port = StandIns.Link("ttyS-test", StandIns.Zpl);
-            controller.connectSerial(port, 9600, 8, "None", "1", "Xon/Xoff");
-            Assert.Equal(new[] { "determining", "ready ZPL", "connected " + port }, events);
+            for (int i = 0; i < 2; i++)
+            {
+                events.Clear();
+                controller.connectSerial(port, 9600, 8, "None", "1", "Xon/Xoff");
+                Assert.Equal(new[] { "determining", "ready ZPL", "connected " + port }, events);
+            }
         }
 
         [Fact]
         public void UsbConnectOpensTheDevicePathAndAMissingOneIsAUsbError()
         {
             string port = StandIns.Link("usb-test", StandIns.Cpcl);
-            controller.connectUsb(port);
-            Assert.Equal(new[] { "determining", "ready CPCL", "connected " + port }, events);
+            for (int i = 0; i < 2; i++)
+            {
+                events.Clear();
+                controller.connectUsb(port);
+                Assert.Equal(new[] { "determining", "ready CPCL", "connected " + port }, events);
+            }
 
             events.Clear();
             controller.connectUsb(Path.Combine(StandIns.Folder, "no-such-usb"));
@@ -99,8 +107,12 @@ namespace PrivaNor.Tests
             string port = StandIns.Link("rfcomm-test", StandIns.Zpl);
             Environment.SetEnvironmentVariable("PRIVANOR_BT_DEVICES", "AC:3F:A4:00:00:01=Test ZPL");
             Environment.SetEnvironmentVariable("PRIVANOR_BT_COM_PORT", "COM7=" + port);
-            controller.connectBT("AC:3F:A4:00:00:01");
-            Assert.Equal(new[] { "determining", "ready ZPL", "connected Test ZPL" }, events);
+            for (int i = 0; i < 2; i++)
+            {
+                events.Clear();
+                controller.connectBT("AC:3F:A4:00:00:01");
+                Assert.Equal(new[] { "determining", "ready ZPL", "connected Test ZPL" }, events);
+            }
 
             events.Clear();
             controller.connectBT("00:00:00:00:00:99");

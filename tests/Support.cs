@@ -67,7 +67,7 @@ namespace PrivaNor.Tests
         {
             Start();
             string path = Path.Combine(Folder, name);
-            run("socat", "pty,raw,echo=0,link=" + path + ",wait-slave tcp:" + address + ":" + Port);
+            run("socat", "pty,raw,echo=0,link=" + path + ",wait-slave,ignoreeof tcp:" + address + ":" + Port);
             for (int i = 0; i < 50 && !File.Exists(path); i++)
                 Thread.Sleep(100);
             return path;

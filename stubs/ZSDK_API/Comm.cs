@@ -15,11 +15,15 @@ namespace ZSDK_API.Comm
 {
     /// <summary>
     /// A byte stream to a printer. A reader thread collects what the printer sends, so a query
-    /// can wait for its answer with a time limit whatever the stream.
+    /// can wait for its answer with a time limit whatever the stream. The reader hands what it
+    /// reads to the connection that owns the stream now: a read on a device file cannot be
+    /// interrupted, so such a device stays open and a later connection to it takes it over.
     /// </summary>
     public abstract class ZebraPrinterConnection
     {
+        private static readonly Dictionary<Stream, ZebraPrinterConnection> owners = new Dictionary<Stream, ZebraPrinterConnection>();
         private Stream stream;
+        private Thread reader;
         private readonly List<byte> received = new List<byte>();
 
         protected abstract Stream OpenStream();
@@ -27,6 +31,12 @@ namespace ZSDK_API.Comm
         protected virtual void CloseStream()
         {
             stream.Close();
+        }
+
+        /// <summary>True when the stream stays open after Close, for the next connection.</summary>
+        protected virtual bool KeepsStreamOpen
+        {
+            get { return false; }
         }
 
         public void Open()
@@ -46,26 +56,52 @@ namespace ZSDK_API.Comm
                 throw new ZebraPrinterConnectionException("Could not connect to printer: " + e.Message, e);
             }
             Stream reading = stream;
-            new Thread(() => readLoop(reading)) { IsBackground = true }.Start();
+            lock (owners)
+            {
+                bool alreadyRead = owners.ContainsKey(reading);
+                owners[reading] = this;
+                if (alreadyRead)
+                    return;
+            }
+            reader = new Thread(() => readLoop(reading)) { IsBackground = true };
+            reader.Start();
         }
 
-        private void readLoop(Stream reading)
+        /// <summary>Runs until the stream fails or is closed; a serial read times out now and then to check.</summary>
+        private static void readLoop(Stream reading)
         {
             byte[] buffer = new byte[4096];
-            try
+            while (true)
             {
                 int n;
-                while ((n = reading.Read(buffer, 0, buffer.Length)) > 0)
+                try
                 {
-                    lock (received)
+                    n = reading.Read(buffer, 0, buffer.Length);
+                }
+                catch (TimeoutException)
+                {
+                    n = 0;
+                }
+                catch (Exception)
+                {
+                    n = -1;
+                }
+                ZebraPrinterConnection owner;
+                lock (owners)
+                {
+                    if (n < 0 || !owners.TryGetValue(reading, out owner))
+                        return;
+                }
+                if (owner != null && n > 0)
+                {
+                    lock (owner.received)
                     {
                         for (int i = 0; i < n; i++)
-                            received.Add(buffer[i]);
-                        Monitor.PulseAll(received);
+                            owner.received.Add(buffer[i]);
+                        Monitor.PulseAll(owner.received);
                     }
                 }
             }
-            catch (Exception) { }
         }
 
         public void Close()
@@ -74,7 +110,8 @@ namespace ZSDK_API.Comm
                 return;
             try
             {
-                CloseStream();
+                if (!KeepsStreamOpen)
+                    CloseStream();
             }
             catch (Exception e)
             {
@@ -82,8 +119,18 @@ namespace ZSDK_API.Comm
             }
             finally
             {
+                lock (owners)
+                {
+                    if (KeepsStreamOpen)
+                        owners[stream] = null;
+                    else
+                        owners.Remove(stream);
+                }
                 stream = null;
             }
+            // The reader is gone before a new connection to the same device can open it.
+            if (reader != null && reader != Thread.CurrentThread)
+                reader.Join(2000);
         }
 
         public bool IsConnected()
@@ -166,7 +213,7 @@ namespace ZSDK_API.Comm
 
         public SerialPrinterConnection(string port, int baudRate, int dataBits, Parity parity, StopBits stopBits, Handshake handshake)
         {
-            serialPort = new SerialPort(port, baudRate, parity, dataBits, stopBits) { Handshake = handshake };
+            serialPort = new SerialPort(port, baudRate, parity, dataBits, stopBits) { Handshake = handshake, ReadTimeout = 100 };
         }
 
         protected override Stream OpenStream()
@@ -181,9 +228,13 @@ namespace ZSDK_API.Comm
         }
     }
 
-    /// <summary>The port is the printer's device path, opened as a file.</summary>
+    /// <summary>
+    /// The port is the printer's device path, opened as a file once and kept open for the next
+    /// connection to it.
+    /// </summary>
     public class UsbPrinterConnection : ZebraPrinterConnection
     {
+        private static readonly Dictionary<string, FileStream> devices = new Dictionary<string, FileStream>();
         private readonly string port;
 
         public UsbPrinterConnection(string port)
@@ -191,11 +242,22 @@ namespace ZSDK_API.Comm
             this.port = port;
         }
 
+        protected override bool KeepsStreamOpen
+        {
+            get { return true; }
+        }
+
         protected override Stream OpenStream()
         {
             try
             {
-                return new FileStream(port, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1, false);
+                lock (devices)
+                {
+                    FileStream device;
+                    if (!devices.TryGetValue(port, out device))
+                        devices[port] = device = new FileStream(port, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1, false);
+                    return device;
+                }
             }
             catch (Exception e)
             {
@@ -229,7 +291,7 @@ namespace ZSDK_API.Comm
             try
             {
                 bluetoothUtil.Pair(macAddress, comPort);
-                serialPort = new SerialPort(mapping[1], 115200);
+                serialPort = new SerialPort(mapping[1], 115200) { ReadTimeout = 100 };
                 serialPort.Open();
                 return serialPort.BaseStream;
             }
