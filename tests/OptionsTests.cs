@@ -95,7 +95,10 @@ namespace PrivaNor.Tests
             Assert.Equal("/dev/ttyUSB9", last.Address);
             Assert.Equal(19200, last.BaudRate);
             Assert.Equal("Even", last.Parity);
-            Assert.Throws<ArgumentException>(() => options.AddKnownPrinter(new DiscoveredPrinter("x")));
+
+            restarted.AddKnownPrinter(new DiscoveredPrinterUsb("/dev/usb/lp9"));
+            Assert.Equal("/dev/usb/lp9", Assert.IsType<DiscoveredPrinterUsb>(TestOptions.Reload().LastConnectedPrinter.GetLastConnectedPrinter()).Address);
+            Assert.Throws<ArgumentException>(() => PrivaNorOptions.GetInstance().AddKnownPrinter(new DiscoveredPrinter("x")));
         }
 
         [Theory]

@@ -57,7 +57,7 @@ namespace PrivaNor.Utility
 
         public DiscoveredPrinter GetLastConnectedPrinter()
         {
-            // Returns null when no Bluetooth, Network or Serial entry is set.
+            // Returns null when no Bluetooth, Network, Serial or Usb entry is set.
             DiscoveredPrinter printer = null;
             if (Bluetooth != null)
             {
@@ -71,6 +71,10 @@ namespace PrivaNor.Utility
             else if (Serial != null)
             {
                 printer = new PrivaNor.ApiAdditions.DiscoveredPrinterSerial(Serial.PortName, Serial.BaudRate, Serial.DataBits, Serial.Parity, Serial.StopBits, Serial.Handshake);
+            }
+            else if (Usb != null)
+            {
+                printer = Usb.GetDiscoveredPrinterUsb();
             }
 
             return printer;
