@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using PrivaNor.ApiAdditions;
+using PrivaNor.Panels;
 using PrivaNor.Utility;
 using Xunit;
 using ZSDK_API.Discovery;
@@ -99,6 +103,23 @@ namespace PrivaNor.Tests
             restarted.AddKnownPrinter(new DiscoveredPrinterUsb("/dev/usb/lp9"));
             Assert.Equal("/dev/usb/lp9", Assert.IsType<DiscoveredPrinterUsb>(TestOptions.Reload().LastConnectedPrinter.GetLastConnectedPrinter()).Address);
             Assert.Throws<ArgumentException>(() => PrivaNorOptions.GetInstance().AddKnownPrinter(new DiscoveredPrinter("x")));
+        }
+
+        [Fact]
+        public void ThePrintingPortAndTheSearchRangePrefillTheNetworkPanels()
+        {
+            PrivaNorOptions options = PrivaNorOptions.GetInstance();
+            options.UsePrintingPort = true;
+            options.PrintingPort = "6101";
+            options.IpSearchRange = "127.0.0.*";
+            Func<Control, List<string>> texts = null;
+            texts = c => c.Controls.Cast<Control>().SelectMany(child => child is TextBox ? new List<string> { child.Text } : texts(child)).ToList();
+            Func<Func<Control>, List<string>> textsOfNew = create => Ui.Get(() => { using (Control panel = create()) return texts(panel); });
+
+            Assert.Contains("6101", textsOfNew(() => new ManualNetworkConnectPanel()));
+            Assert.Contains("127.0.0.*", textsOfNew(() => new DiscoverNetworkPrinters()));
+            options.UsePrintingPort = false;
+            Assert.DoesNotContain("6101", textsOfNew(() => new ManualNetworkConnectPanel()));
         }
 
         [Theory]

@@ -84,7 +84,7 @@ namespace PrivaNor.Panels
                 createChoiceField(5, Enum.GetNames(typeof(PrivaNorOptions.RetrieveLabelsLocation)), options.RetrieveLabelsFrom.ToString()));
             detectPrinterLanguage = addItem(layout, "Language: ",
                 createChoiceField(6, Enum.GetNames(typeof(PrivaNorOptions.PrinterLanguageDetection)), options.DetectPrinterLanguage.ToString()));
-            connectOnStartup = addItem(layout, "Connect at Start: ", createChoiceField(7, YES_NO_CHOICES, yesNo(options.ConnectOnStartup)));
+            connectOnStartup = addItem(layout, "Auto Connect: ", createChoiceField(7, YES_NO_CHOICES, yesNo(options.ConnectOnStartup)));
 
             List<Control> controls = layout.GetControls();
             for (int i = 0; i < controls.Count; i++)
