@@ -153,6 +153,19 @@ namespace ZSDK_API.Printer
         }
     }
 
+    /// <summary>What the printer's utilities share: its language and its connection.</summary>
+    public abstract class PrinterUtil
+    {
+        protected readonly PrinterLanguage language;
+        protected readonly ZebraPrinterConnection connection;
+
+        protected PrinterUtil(PrinterLanguage language, ZebraPrinterConnection connection)
+        {
+            this.language = language;
+            this.connection = connection;
+        }
+    }
+
     public class FieldDescriptionData
     {
         public int FieldNumber { get; private set; }
@@ -165,16 +178,9 @@ namespace ZSDK_API.Printer
         }
     }
 
-    public class FormatUtil
+    public class FormatUtil : PrinterUtil
     {
-        private readonly PrinterLanguage language;
-        private readonly ZebraPrinterConnection connection;
-
-        public FormatUtil(PrinterLanguage language, ZebraPrinterConnection connection)
-        {
-            this.language = language;
-            this.connection = connection;
-        }
+        public FormatUtil(PrinterLanguage language, ZebraPrinterConnection connection) : base(language, connection) { }
 
         /// <summary>
         /// ZPL: each ^FNn once, named by its quoted prompt if it has one. CPCL: each \\ placeholder,
@@ -261,16 +267,9 @@ namespace ZSDK_API.Printer
         }
     }
 
-    public class ToolsUtil
+    public class ToolsUtil : PrinterUtil
     {
-        private readonly PrinterLanguage language;
-        private readonly ZebraPrinterConnection connection;
-
-        public ToolsUtil(PrinterLanguage language, ZebraPrinterConnection connection)
-        {
-            this.language = language;
-            this.connection = connection;
-        }
+        public ToolsUtil(PrinterLanguage language, ZebraPrinterConnection connection) : base(language, connection) { }
 
         public void PrintConfigurationLabel()
         {
@@ -298,16 +297,9 @@ namespace ZSDK_API.Printer
         }
     }
 
-    public class GraphicsUtil
+    public class GraphicsUtil : PrinterUtil
     {
-        private readonly PrinterLanguage language;
-        private readonly ZebraPrinterConnection connection;
-
-        public GraphicsUtil(PrinterLanguage language, ZebraPrinterConnection connection)
-        {
-            this.language = language;
-            this.connection = connection;
-        }
+        public GraphicsUtil(PrinterLanguage language, ZebraPrinterConnection connection) : base(language, connection) { }
 
         public void PrintImage(string imageFilePath, int x, int y, int width, int height, bool insideFormat)
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using PrivaNor.Utility;
-using PrivaNor.Widgets;
 
 namespace PrivaNor.Panels
 {
@@ -116,7 +115,6 @@ namespace PrivaNor.Panels
             options.DetectPrinterLanguage = (PrivaNorOptions.PrinterLanguageDetection)Enum.Parse(typeof(PrivaNorOptions.PrinterLanguageDetection), detectPrinterLanguage.Text);
             options.ConnectOnStartup = connectOnStartup.Text == "Yes";
             PrivaNorOptions.Save();
-            ZMsgBox.ShowInfo("Options saved");
         }
     }
 }
