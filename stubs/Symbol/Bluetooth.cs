@@ -91,7 +91,6 @@ namespace Symbol.WPAN.Bluetooth
         public string Name { get; private set; }
         public string Address { get; private set; }
         public int LocalComPort { get; set; }
-        public bool IsPaired { get; private set; }
 
         public RemoteDevice(string name, string address, string pin)
         {
@@ -109,16 +108,15 @@ namespace Symbol.WPAN.Bluetooth
                 if (Bluetooth.Normalize(device.Key) == Bluetooth.Normalize(Address))
                 {
                     Name = device.Value;
-                    IsPaired = true;
                     return;
                 }
             }
             throw new InvalidOperationException("Device " + Address + " is not in range");
         }
 
+        /// <summary>Releases the COM port; the stand-in keeps no binding to undo.</summary>
         public void UnPair()
         {
-            IsPaired = false;
         }
     }
 }

@@ -73,7 +73,7 @@ namespace ZSDK_API.Discovery
             return discover(ParseRange(range), 1);
         }
 
-        public static List<IPAddress> ParseRange(string range)
+        private static List<IPAddress> ParseRange(string range)
         {
             string[] parts = (range ?? "").Trim().Split('.');
             if (parts.Length != 4)
