@@ -85,6 +85,20 @@ namespace PrivaNor.Tests
         }
 
         [Fact]
+        public void SerialPanelRowsStartBelowTheTallestFieldAbove()
+        {
+            int[] gaps = Ui.Get(() =>
+            {
+                using (ManualSerialConnectPanel panel = new ManualSerialConnectPanel())
+                {
+                    System.Windows.Forms.Control[] fields = panel.Controls.Cast<System.Windows.Forms.Control>().Skip(1).ToArray();
+                    return Enumerable.Range(1, fields.Length / 2 - 1).Select(row => fields[2 * row].Top - Math.Max(fields[2 * row - 2].Bottom, fields[2 * row - 1].Bottom)).ToArray();
+                }
+            });
+            Assert.All(gaps, gap => Assert.Equal(2, gap));
+        }
+
+        [Fact]
         public void UsbConnectOpensTheDevicePathAndAMissingOneIsAUsbError()
         {
             string port = StandIns.Link("usb-test", StandIns.Cpcl);
@@ -187,6 +201,37 @@ namespace PrivaNor.Tests
                 }
             }
             Assert.Equal(new[] { "AC:3F:A4:00:00:01", "Printer Nobody was not found" }, results);
+        }
+
+        [Fact]
+        public void EachScanOnOneScreenIsHandledOnce()
+        {
+            string scans = Path.Combine(StandIns.Folder, "scans.txt");
+            File.WriteAllText(scans, "");
+            Environment.SetEnvironmentVariable("PRIVANOR_SCAN_FILE", scans);
+            List<string> results = new List<string>();
+            using (ScanAndPair scanAndPair = new ScanAndPair())
+            {
+                scanAndPair.ScannedAddressEvent += s => { lock (results) results.Add(s); };
+                foreach (string scanned in new[] { "First", "Second" })
+                {
+                    scanAndPair.StartScanAndPairWithPrinter();
+                    File.AppendAllText(scans, scanned + "\n");
+                    for (int i = 0; i < 50 && !results.Contains(scanned); i++) Thread.Sleep(100);
+                }
+                Thread.Sleep(500);
+            }
+            Assert.Equal(new[] { "First", "Second" }, results);
+        }
+
+        [Fact]
+        public void DisposingABluetoothUtilThatNeverPairedKeepsTheRadioCount()
+        {
+            new ZebraPlatformUtil.BluetoothUtilImpl().Dispose();
+            var radio = ZebraPlatformUtil.BluetoothProvider.GetInstance();
+            ZebraPlatformUtil.BluetoothProvider.DisposeInstance();
+            Assert.NotSame(radio, ZebraPlatformUtil.BluetoothProvider.GetInstance());
+            ZebraPlatformUtil.BluetoothProvider.DisposeInstance();
         }
     }
 }

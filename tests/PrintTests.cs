@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using PrivaNor.Panels;
 using PrivaNor.Panels.Backend;
 using PrivaNor.Utility;
 using Xunit;
@@ -74,6 +77,18 @@ namespace PrivaNor.Tests
             Assert.Equal(2, StandIns.Count(StandIns.WaitFor(address, expected, expected + expected.Substring(0, 4)), expected));
         }
 
+        [Theory]
+        [InlineData(StandIns.Zpl, "^XA^FO10,10^FDCafé^FS^XZ", "^XA^FO10,10^FDCafé^FS^FN1^FDZoë^FS\r\n^XZ\r\n")]
+        [InlineData(StandIns.Cpcl, "! 0 200 200 100 1\r\nT 4 0 10 10 Café \\\\\r\nPRINT\r\n", "! 0 200 200 100 1\r\nT 4 0 10 10 Café Zoë\r\nPRINT\r\n\r\n")]
+        public void ABuiltInFormatWithAccentsIsMergedWhole(string address, string contents, string expected)
+        {
+            StandIns.Connect(address);
+            backend.printFormat(format("accents", FORMAT_SOURCE.CANNED, contents), values("Zoë"), 1);
+            string sent = Encoding.GetEncoding("ISO-8859-1").GetString(Encoding.UTF8.GetBytes(expected));
+            PrinterController.getPrinterController().sendCommand("~END");
+            Assert.Contains(sent + "~END", StandIns.WaitFor(address, "~END"));
+        }
+
         [Fact]
         public void BuiltInZplFieldsCarryTheirPromptsAndCpclFieldsTheirOrder()
         {
@@ -115,6 +130,8 @@ namespace PrivaNor.Tests
             Assert.Equal("E:LABEL.ZPL", backend.retrieveFormatNameFromZplContent("^XA^DFE:LABEL.ZPL^FS^XZ"));
             Assert.Equal("", backend.retrieveFormatNameFromZplContent("^XA^FDx^FS^XZ"));
             Assert.Equal("SHIP.FMT", backend.retrieveFormatNameFromCpclContent("! DF SHIP.FMT\r\n! 0 200 200 10 1\r\n"));
+            Assert.Equal("SHIP.FMT", backend.retrieveFormatNameFromCpclContent("! DF SHIP.FMT\n! 0 200 200 10 1\n"));
+            Assert.Equal("SHIP.FMT", backend.retrieveFormatNameFromCpclContent("! DF SHIP.FMT"));
             Assert.Equal("B.FMT", backend.retrieveFormatNameFromCpclContent("! CISDFCRC16\r\n0000\r\nB.FMT\r\n0010\r\n"));
             Assert.Equal("", backend.retrieveFormatNameFromCpclContent("! 0 200 200 10 1\r\nPRINT\r\n"));
         }
@@ -134,6 +151,39 @@ namespace PrivaNor.Tests
 
             List<FormatDescription> formats = new PrintPanelBackend().GetAvailableFormatsList();
             Assert.Equal(expected, string.Join(",", formats.Select(f => f.formatName).Where(n => !n.Contains("SHIP") && !n.StartsWith("R:"))));
+        }
+
+        [Fact]
+        public void AQuantityBeyondTheIntegerRangeIsAskedForAgain()
+        {
+            StandIns.Connect(StandIns.Zpl);
+            string shown = null;
+            MainForm form = Ui.Form;
+            new Thread(() =>
+            {
+                for (int i = 0; i < 50 && shown == null; i++)
+                {
+                    Thread.Sleep(100);
+                    form.BeginInvoke(new MethodInvoker(() =>
+                    {
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
+                        {
+                            shown = open.Text;
+                            open.Close();
+                        }
+                    }));
+                }
+            }) { IsBackground = true }.Start();
+            Ui.Get(() =>
+            {
+                using (PrintStoredFormatPanel panel = new PrintStoredFormatPanel(new FormatDescription("NAME", FORMAT_SOURCE.CANNED, null)))
+                {
+                    panel.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().Last().Text = "99999999999";
+                    panel.rightMenuClick();
+                }
+                return 0;
+            });
+            Assert.Equal("Error:", shown);
         }
 
         [Fact]

@@ -49,8 +49,9 @@ namespace ZebraPlatformUtil
             ReaderReadData readerReadData
                 = new ReaderReadData(ReaderReadDataTypes.Text, ReaderReadDataLengths.MaximumLabel);
 
-            // Each call adds another handler, so calling this twice without a matching removal
-            // delivers every later scan notification twice.
+            // The handler is removed before it is added, so however often this is called each scan
+            // notification is handled once.
+            barcodeReader.ReadNotify -= new EventHandler(ScannerReadNotify);
             barcodeReader.ReadNotify += new EventHandler(ScannerReadNotify); //Event will triggered when Barcode is Scanned
             // Read only submits a request for one label; the text arrives later through
             // ScannerReadNotify, not from this call.

@@ -10,10 +10,12 @@ namespace ZebraPlatformUtil
         private RemoteDevice bluetoothPrinter;
 
         /// <summary>
-        /// Takes a reference on the shared Bluetooth instance that is released only by Dispose.
+        /// Takes a reference on the shared Bluetooth instance that is released only by Dispose. A
+        /// printer paired before by this util is unpaired and its reference released first.
         /// </summary>
         public void Pair(string macAddress, int comPort)
         {
+            Dispose();
             Symbol.WPAN.Bluetooth.Bluetooth bluetoothProvider = BluetoothProvider.GetInstance();
             // Name and PIN are left empty; only the address identifies the printer here.
             string friendlyName = "";
@@ -73,11 +75,13 @@ namespace ZebraPlatformUtil
 
         public void Dispose()
         {
+            // Only a paired printer holds a reference on the shared instance to release.
             if (bluetoothPrinter != null)
             {
                 bluetoothPrinter.UnPair();
+                BluetoothProvider.DisposeInstance();
+                bluetoothPrinter = null;
             }
-            BluetoothProvider.DisposeInstance();
         }
     }
 }

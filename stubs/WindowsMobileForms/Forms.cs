@@ -24,7 +24,7 @@ namespace Microsoft.WindowsCE.Forms
 
 namespace Microsoft.WindowsMobile.Forms
 {
-    public class CameraCaptureDialog
+    public class CameraCaptureDialog : System.ComponentModel.Component
     {
         public Control Owner { get; set; }
         public string DefaultFileName { get; set; }

@@ -33,6 +33,7 @@ namespace PrivaNor.Panels
         private DiscoveredPrinter printerToConnectTo;
         private bool prevRightMenuItemEnabledState;
         private bool prevLeftMenuItemEnabledState;
+        private System.Threading.Timer finishedTimer;
         /// <summary>
         /// Evaluated once per panel instance by the field initializer. Every alternate icon and the
         /// sound in this panel depend on it.
@@ -119,8 +120,9 @@ namespace PrivaNor.Panels
             PrivaNor.Utility.PrivaNorOptions.GetInstance().AddKnownPrinter(printerToConnectTo);
             // One-shot timer: it fires once after 1500 ms, and a period of -1 disables repeats, so
             // the ready state stays visible briefly. The callback runs on a thread-pool thread,
-            // which is why goBackToPreviousScreen uses Invoke.
-            new System.Threading.Timer(new System.Threading.TimerCallback(goBackToPreviousScreen), null, SCREEN_FINISHED_SUCCESS_PAUSE, -1);
+            // which is why goBackToPreviousScreen uses Invoke. The field keeps the timer from being
+            // collected before it fires.
+            finishedTimer = new System.Threading.Timer(new System.Threading.TimerCallback(goBackToPreviousScreen), null, SCREEN_FINISHED_SUCCESS_PAUSE, -1);
         }
 
         private void printerErrorEvent(string errorMessage)

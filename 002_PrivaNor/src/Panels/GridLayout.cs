@@ -17,6 +17,7 @@ namespace PrivaNor.Panels
         private int numColumns;
         private int Spacing = 2;
         private List<Control> myControls;
+        private int[] rowHeights;
 
         public GridLayout(int left, int top, int cols)
         {
@@ -79,7 +80,7 @@ namespace PrivaNor.Panels
         {
             // Ceiling division, e.g. 5 controls in 2 columns gives 3 rows.
             int totalRows = (myControls.Count + (numColumns - 1)) / numColumns;
-            int[] rowHeights = new int[totalRows];
+            rowHeights = new int[totalRows];
             for (int i = 0; i < totalRows; i++)
             {
                 rowHeights[i] = findMaxHeightInRow(i);
@@ -93,9 +94,9 @@ namespace PrivaNor.Panels
                 if ((i % numColumns) == 0)
                 {  //Start new row at top margin or after prior row
                     myControls[i].Left = leftMargin;
-                    // A new row starts 2 pixels below the bottom of the preceding control, which
-                    // is the last one in the previous row.
-                    myControls[i].Top = (i == 0) ? (topMargin) : (myControls[i - 1].Bottom + Spacing);
+                    // A new row starts 2 pixels below the previous row, whose height is that of
+                    // its tallest control.
+                    myControls[i].Top = (i == 0) ? (topMargin) : (myControls[i - numColumns].Top + rowHeights[i / numColumns - 1] + Spacing);
                 }
                 else
                 {

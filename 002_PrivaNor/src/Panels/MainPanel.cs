@@ -103,9 +103,9 @@ namespace PrivaNor.Panels
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // Copies of the resource bitmaps are made on every paint and disposed below.
-            Bitmap head = new Bitmap(Resources.zebraHead);
-            Bitmap stripes = new Bitmap(Resources.ZebraStripes);
+            // Each read of a resource bitmap makes a new one, so both are disposed below.
+            Bitmap head = Resources.zebraHead;
+            Bitmap stripes = Resources.ZebraStripes;
             e.Graphics.DrawImage(head, 0, 0);
             // The stripes are anchored to the bottom edge whatever the panel height.
             e.Graphics.DrawImage(stripes, 0, this.Height - stripes.Height);
@@ -121,7 +121,9 @@ namespace PrivaNor.Panels
             connectionLabel.Width = Screen.PrimaryScreen.WorkingArea.Width; // not the panel, but the whole screen
             // The label sits directly above the stripes. For example, a height of 268 with 20 px
             // stripes and a 20 px label gives y = 228.
-            int locationY = this.Height - Resources.ZebraStripes.Height - connectionLabel.Height;
+            Bitmap stripes = Resources.ZebraStripes;
+            int locationY = this.Height - stripes.Height - connectionLabel.Height;
+            stripes.Dispose();
             connectionLabel.Location = new Point(0, locationY);
         }
 

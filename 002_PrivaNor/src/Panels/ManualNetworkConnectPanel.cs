@@ -77,13 +77,13 @@ namespace PrivaNor.Panels
 
         private bool isValidPortNumber(string portNumberString)
         {
-            // True only for an integer above zero. Empty, non-numeric, or Int32-overflowing text
-            // gives false.
+            // True only for an integer from 1 to 65535. Empty, non-numeric, or Int32-overflowing
+            // text gives false.
             bool retVal = false;
             try
             {
                 int portNum = Convert.ToInt32(portNumberString);
-                if (portNum > 0)
+                if (portNum > 0 && portNum <= 65535)
                 {
                     retVal = true;
                 }

@@ -23,7 +23,7 @@ namespace PrivaNor.Panels
         /// changes that default.
         /// </summary>
         private static string[] BAUD_CHOICES = { "110", "300", "600", "1200", "2400", "4800", "9600", "14400", "19200", "28800", "38400", "57600", "115200" };
-        private static string[] DATA_BIT_CHOICES = { "8", "9" };
+        private static string[] DATA_BIT_CHOICES = { "7", "8" };
         private static string[] STOP_BIT_CHOICES = { "1", "2" };
         private static string[] PARITY_CHOICES = { "None", "Odd", "Even" };  // No marks or spaces allowed
         private static string[] FLOW_CONTROL_CHOICES = { "None", "Xon/Xoff", "CTS/RTS" };
@@ -38,7 +38,7 @@ namespace PrivaNor.Panels
         }
 
         /// <summary>
-        /// defaultIndex must be a valid index into choices.
+        /// defaultIndex must be a valid index into choices, unless choices is empty.
         /// </summary>
         private ComboBox createItemDataField(int tabIndex, string[] choices, int defaultIndex)
         {
@@ -48,8 +48,11 @@ namespace PrivaNor.Panels
                 comboBox.Items.Add(choice);
             }
 
-            comboBox.SelectedItem = choices[defaultIndex];
-            comboBox.SelectedIndex = defaultIndex;
+            if (choices.Length > 0)
+            {
+                comboBox.SelectedItem = choices[defaultIndex];
+                comboBox.SelectedIndex = defaultIndex;
+            }
 
             comboBox.Width = 80;
             comboBox.TabStop = true;
@@ -85,7 +88,7 @@ namespace PrivaNor.Panels
             
             // Data Bits
             layout.Add(createItemLabel("Data Bits: "));
-            control = createItemDataField(2, DATA_BIT_CHOICES, 0);
+            control = createItemDataField(2, DATA_BIT_CHOICES, 1);  // Default to 8
             layout.Add(control);
             dataBits = new DataModelItem(control, nullChangedHandler);
 

@@ -169,6 +169,10 @@ namespace PrivaNor.Panels
                 // Any failure while showing the dialog or loading the image gets the same message.
                 ZMsgBox.ShowError("Camera error or no camera.");
             }
+            finally
+            {
+                camera.Dispose();
+            }
         }
 
         protected override void OnGotFocus(EventArgs e)

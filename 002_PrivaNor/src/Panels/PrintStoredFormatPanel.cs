@@ -222,11 +222,16 @@ namespace PrivaNor.Panels
             try
             {
                 // Non-numeric text throws FormatException and an out-of-range value throws
-                // OverflowException. Zero and negative numbers pass this step.
+                // OverflowException; both are reported below. Zero and negative numbers pass this
+                // step.
                 int quantity = Convert.ToInt32(dataItems[varFieldNames.Length].Text);
                 doPrint(myFormatDescription, vars, quantity);
             }
             catch (FormatException)
+            {
+                ZMsgBox.ShowError("Please enter a valid quantity");
+            }
+            catch (OverflowException)
             {
                 ZMsgBox.ShowError("Please enter a valid quantity");
             }

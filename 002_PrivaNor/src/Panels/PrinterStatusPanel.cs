@@ -171,9 +171,10 @@ namespace PrivaNor.Panels
 
         private void refreshStatusItems()
         {
-            // Old labels are removed first, so each refresh replaces the list instead of appending
-            // to it.
-            statusItemPanel.Controls.Clear();
+            // Old labels are disposed first, which removes them, so each refresh replaces the list
+            // instead of appending to it.
+            while (statusItemPanel.Controls.Count > 0)
+                statusItemPanel.Controls[0].Dispose();
             List<StatusGuiItem> newItems = new PrinterStatusPanelBackend().getNewStatus();
 
             foreach (StatusGuiItem current in newItems)

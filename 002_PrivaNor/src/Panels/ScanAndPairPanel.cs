@@ -92,12 +92,12 @@ namespace PrivaNor.Panels
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            base.Dispose (disposing);
             this.scanAndPairController.PrinterConnectionEstablishedEvent -= readDataFromScanner;
             this.scanAndPairController.PrinterConnectionFailedEvent -= this.failedToFindPrinter;
             this.scanAndPairController.ScannedAddressEvent -= scannedAddress;
             this.scanAndPairController.Dispose();
             Cursor.Current = Cursors.Default;
+            base.Dispose (disposing);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -111,7 +111,11 @@ namespace PrivaNor.Panels
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            this.positionLabel();
+            // Resize can fire during construction, before the label and the status field exist.
+            if (this.indicationMessage != null)
+            {
+                this.positionLabel();
+            }
         }
 
         private void positionLabel()

@@ -189,6 +189,7 @@ namespace PrivaNor.Utility
                 {
                     zebraPrinterConnection.Close();
                     zebraPrinterConnection = null;
+                    printer = null;
                     connectionName = "No connection";
                     printerDisconnectedEvent();
                 }

@@ -104,10 +104,16 @@ namespace PrivaNor.Utility
 
             if (reader != null)
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(PrivaNorOptions));
-                PrivaNorOptions options = (PrivaNorOptions)serializer.Deserialize(reader);
-                instance.clone(options);
-                reader.Close();
+                try
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(PrivaNorOptions));
+                    PrivaNorOptions options = (PrivaNorOptions)serializer.Deserialize(reader);
+                    instance.clone(options);
+                }
+                finally
+                {
+                    reader.Close();
+                }
             }
         }
 

@@ -54,8 +54,13 @@ namespace PrivaNor.Widgets
         public override void setWidth(int newWidth)
         {
             base.setWidth(newWidth);
-            // Every width change renders a new bitmap at the new size.
+            // Every width change renders a new bitmap at the new size; the old one is disposed.
+            Image old = Image;
             Image = scaleImage(this.Width, this.Height);
+            if (old != null)
+            {
+                old.Dispose();
+            }
         }
     }
 

@@ -32,7 +32,8 @@ namespace PrivaNor.Widgets
         {
             Bitmap destBitmap = new Bitmap(srcBitmap.Width, srcBitmap.Height);
             Graphics g = Graphics.FromImage(destBitmap);
-            g.FillRectangle(new System.Drawing.SolidBrush(MainForm.zebraHeadSudoBlack), 0, 0, destBitmap.Width, destBitmap.Height);
+            using (SolidBrush background = new System.Drawing.SolidBrush(MainForm.zebraHeadSudoBlack))
+                g.FillRectangle(background, 0, 0, destBitmap.Width, destBitmap.Height);
 
             ImageAttributes imageAttributes = ZebraImages.ZebraImageAttributes;
             g.DrawImage(srcBitmap, new Rectangle(0, 0, srcBitmap.Width, srcBitmap.Height),

@@ -57,11 +57,20 @@ namespace PrivaNor.Widgets
         {
             base.setWidth(newWidth);
             // Any width change replaces the bitmap with a blank white one, discarding whatever
-            // signature was drawn.
+            // signature was drawn. The old bitmap and its Graphics are disposed.
+            Bitmap old = b;
+            if (g != null)
+            {
+                g.Dispose();
+            }
             b = new Bitmap(Width, Height);
             g = Graphics.FromImage(b);
             g.Clear(Color.White);
             Image = b;
+            if (old != null)
+            {
+                old.Dispose();
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -70,7 +79,15 @@ namespace PrivaNor.Widgets
             {
                 g.Dispose();
             }
+            if (pen != null)
+            {
+                pen.Dispose();
+            }
             base.Dispose(disposing);
+            if (b != null)
+            {
+                b.Dispose();
+            }
         }
     }
 }

@@ -122,7 +122,7 @@ namespace PrivaNor.Widgets
         {
             // The label spans the whole strip and sits directly under the icon row.
             label.Width = this.Width;
-            label.Top = icons[0].Height;
+            label.Top = (icons.Length > 0) ? icons[0].Height : 0;
         }
 
         public string LabelText

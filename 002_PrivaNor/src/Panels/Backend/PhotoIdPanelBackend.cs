@@ -22,18 +22,23 @@ namespace PrivaNor.Panels.Backend
             double ratio = (double)(desiredImageWidth) / (double)photo.Width;
             int desiredImageHeight = (int)(photo.Height * ratio);
 
-            if (PrinterController.getPrinterController().getLanguage() == PrinterLanguage.CPCL)
+            try
             {
-                printPhotoIdLabelCpcl(printWidth, firstname, lastname, desiredImageWidth, desiredImageHeight, stripes, photo);
+                if (PrinterController.getPrinterController().getLanguage() == PrinterLanguage.CPCL)
+                {
+                    printPhotoIdLabelCpcl(printWidth, firstname, lastname, desiredImageWidth, desiredImageHeight, stripes, photo);
+                }
+                else
+                {
+                    printPhotoIdLabelZpl(printWidth, firstname, lastname, desiredImageWidth, desiredImageHeight, stripes, photo);
+                }
             }
-            else
+            finally
             {
-                printPhotoIdLabelZpl(printWidth, firstname, lastname, desiredImageWidth, desiredImageHeight, stripes, photo);
+                // Both print paths have finished with the stripes bitmap by this point, or failed,
+                // so it must not be used after this line.
+                stripes.Dispose();
             }
-
-            // Both print paths have finished with the stripes bitmap by this point, so it must not
-            // be used after this line.
-            stripes.Dispose();
         }
 
         private static void printPhotoIdLabelZpl(int printWidth, string firstname, string lastname, int desiredImageWidth, int desiredImageHeight, Bitmap stripesImage, Bitmap photo)

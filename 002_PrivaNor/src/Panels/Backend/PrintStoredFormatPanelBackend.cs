@@ -74,9 +74,8 @@ namespace PrivaNor.Panels.Backend
             if (indexOfXz == -1)
                 return "";
             MemoryStream ms = new MemoryStream();
-            // The index is a character offset used as a byte count. The two line up only while the
-            // text before it is single-byte in UTF-8.
-            ms.Write(StringUtilities.GetBytes(formatContents, "utf-8"), 0, indexOfXz);
+            // The index is a character offset, so the text is cut before it is encoded.
+            writeHelper(ms, formatContents.Substring(0, indexOfXz));
             // Field order follows the dictionary's key order. The printer matches fields by their
             // ^FN number.
             int[] keys = vars.Keys.ToArray<int>();
@@ -88,8 +87,7 @@ namespace PrivaNor.Panels.Backend
                 writeHelper(ms, vars[keys[i]]);
                 writeHelper(ms, ZPLUtilities.DecorateWithFormatPrefix("^FS\r\n"));
             }
-            ms.Write(StringUtilities.GetBytes(formatContents, "utf-8"), indexOfXz,
-                formatContents.Length - indexOfXz);
+            writeHelper(ms, formatContents.Substring(indexOfXz));
             return StringUtilities.GetString(ms.ToArray(), "utf-8");
         }
 
@@ -104,13 +102,13 @@ namespace PrivaNor.Panels.Backend
             int currentVariableKey = 1;
             while (currentIndex > -1)
             {
-                ms.Write(StringUtilities.GetBytes(formatContents, "utf-8"), previousIndex, currentIndex - previousIndex);
+                writeHelper(ms, formatContents.Substring(previousIndex, currentIndex - previousIndex));
                 writeHelper(ms, vars[currentVariableKey]);
-                previousIndex = currentIndex + 2;  // '\' and '\' take up 2 bytes
+                previousIndex = currentIndex + 2;  // '\' and '\' take up 2 characters
                 currentVariableKey++;
                 currentIndex = StringUtilities.IndexOf(formatContents, new String[] { "\\\\" }, previousIndex);
             }
-            ms.Write(StringUtilities.GetBytes(formatContents, "utf-8"), previousIndex, formatContents.Length - previousIndex);
+            writeHelper(ms, formatContents.Substring(previousIndex));
             return StringUtilities.GetString(ms.ToArray(), "utf-8");
         }
 
@@ -193,9 +191,11 @@ namespace PrivaNor.Panels.Backend
             if (indexOfDf != -1)
             {
                 const int DF_COMMAND_LENGTH = 4; // "! DF" = 4
-                // The name runs from after "! DF" to the line end, trimmed. For example, "! DF
-                // SHIP.FMT\r\n" gives "SHIP.FMT".
-                int endOfDfContents = formatContent.IndexOf("\r\n", indexOfDf + DF_COMMAND_LENGTH); // find the end of the DF command
+                // The name runs from after "! DF" to the line end or the end of the text, trimmed.
+                // For example, "! DF SHIP.FMT\r\n" gives "SHIP.FMT".
+                int endOfDfContents = formatContent.IndexOf("\n", indexOfDf + DF_COMMAND_LENGTH); // find the end of the DF command
+                if (endOfDfContents == -1)
+                    endOfDfContents = formatContent.Length;
                 int startOfFormatName = indexOfDf + DF_COMMAND_LENGTH;
 
                 int formatNameLength = endOfDfContents - startOfFormatName;

@@ -48,7 +48,8 @@ namespace PrivaNor.Panels.Backend
                 int y = 804;
                 int height = 340;
                 int width = 104;
-                PrinterController.getPrinterController().PrintImage(bmp, x, y, height, width, true);
+                using (bmp)
+                    PrinterController.getPrinterController().PrintImage(bmp, x, y, height, width, true);
             }
             
         }

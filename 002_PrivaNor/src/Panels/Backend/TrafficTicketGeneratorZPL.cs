@@ -92,7 +92,8 @@ namespace PrivaNor.Panels.Backend
 			int width = 571;
 			int height = 100;
 
-			PrinterController.getPrinterController().PrintImage( signatureBitmap, x, y, width, height, true);
+			using (signatureBitmap)
+				PrinterController.getPrinterController().PrintImage( signatureBitmap, x, y, width, height, true);
 		}
 
 		/// <summary>
