@@ -227,11 +227,7 @@ namespace PrivaNor.Panels
                 int quantity = Convert.ToInt32(dataItems[varFieldNames.Length].Text);
                 doPrint(myFormatDescription, vars, quantity);
             }
-            catch (FormatException)
-            {
-                ZMsgBox.ShowError("Please enter a valid quantity");
-            }
-            catch (OverflowException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 ZMsgBox.ShowError("Please enter a valid quantity");
             }
