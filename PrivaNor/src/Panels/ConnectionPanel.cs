@@ -58,8 +58,8 @@ namespace PrivaNor.Panels
                 }
                 else if (printer is DiscoveredPrinterSerial)
                 {
-                    DiscoveredPrinterSerial prntr = (DiscoveredPrinterSerial)printer;
-                    printerController.connectSerial(prntr.Address, prntr.BaudRate, prntr.DataBits, prntr.Parity, prntr.StopBits, prntr.Handshake);
+                    DiscoveredPrinterSerial serialPrinter = (DiscoveredPrinterSerial)printer;
+                    printerController.connectSerial(serialPrinter.Address, serialPrinter.BaudRate, serialPrinter.DataBits, serialPrinter.Parity, serialPrinter.StopBits, serialPrinter.Handshake);
                 }
                 else if (printer is DiscoveredPrinterUsb)
                 {

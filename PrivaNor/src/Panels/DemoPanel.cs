@@ -49,9 +49,9 @@ namespace PrivaNor.Panels
                                                                       Properties.Resources.trafficTicketDemoButton,
                                                                       delegate
                                                                           {
-                                                                              PanelBaseA bp = new TrafficTicketPanel();
+                                                                              PanelBaseA trafficTicketPanel = new TrafficTicketPanel();
                                                                               
-                                                                              PanelManager.getInstance().Push(bp);
+                                                                              PanelManager.getInstance().Push(trafficTicketPanel);
                                                                           }),
                                                    new SelectableItem("Name Badge", Properties.Resources.nameBadgeDemoButton,
                                                                       delegate

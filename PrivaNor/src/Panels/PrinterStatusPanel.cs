@@ -87,10 +87,10 @@ namespace PrivaNor.Panels
 
         private void addPrinterStatusLabel(Panel parent)
         {
-            Label s = new AutosizingLabel(myGraphics);
-            s.ForeColor = Color.White;
-            s.Text = "Printer Status:";
-            parent.Controls.Add(s);
+            Label printerStatusLabel = new AutosizingLabel(myGraphics);
+            printerStatusLabel.ForeColor = Color.White;
+            printerStatusLabel.Text = "Printer Status:";
+            parent.Controls.Add(printerStatusLabel);
         }
 
 

@@ -19,7 +19,7 @@ namespace PrivaNor.Panels
 
             // All three handlers can be called off the UI thread, so each one marshals through
             // Invoke before touching controls.
-            this.scanAndPairController.PrinterConnectionEstablishedEvent += readDataFromScanner;
+            this.scanAndPairController.PrinterConnectionEstablishedEvent += foundPrinter;
             this.scanAndPairController.PrinterConnectionFailedEvent += this.failedToFindPrinter;
             this.scanAndPairController.ScannedAddressEvent += scannedAddress;
         }
@@ -47,7 +47,7 @@ namespace PrivaNor.Panels
         /// Opens a ConnectionPanel for the found printer. Invoke blocks the discovery thread until
         /// the UI has pushed the panel.
         /// </summary>
-        private void readDataFromScanner(DiscoveredPrinterBluetooth discoveredPrinter)
+        private void foundPrinter(DiscoveredPrinterBluetooth discoveredPrinter)
         {
             // Necessary to invoke because discovered printer result came from non UI thread.
             this.Invoke(new EventHandler(delegate(object sender, EventArgs ea)
@@ -92,7 +92,7 @@ namespace PrivaNor.Panels
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            this.scanAndPairController.PrinterConnectionEstablishedEvent -= readDataFromScanner;
+            this.scanAndPairController.PrinterConnectionEstablishedEvent -= foundPrinter;
             this.scanAndPairController.PrinterConnectionFailedEvent -= this.failedToFindPrinter;
             this.scanAndPairController.ScannedAddressEvent -= scannedAddress;
             this.scanAndPairController.Dispose();

@@ -43,39 +43,39 @@ namespace PrivaNor.Panels
 
         private Label createItemLabel(String text)
         {
-			Label x = new AutosizingLabel(myGraphics);
-			    x.Text = text;
-                x.ForeColor = Color.White;
+			Label label = new AutosizingLabel(myGraphics);
+			    label.Text = text;
+                label.ForeColor = Color.White;
 				
-			return x;
+			return label;
         }
 
 		private TextBox createTextBoxItemDataField(int tabIndex, int roomForField)
 		{
-			TextBox x = new TextBox();
-				x.Width = roomForField;
+			TextBox textBox = new TextBox();
+				textBox.Width = roomForField;
 				// Plate numbers are limited to 10 characters.
-				x.MaxLength = 10;
-				x.TabStop = true;
-				x.TabIndex = tabIndex;
+				textBox.MaxLength = 10;
+				textBox.TabStop = true;
+				textBox.TabIndex = tabIndex;
 
-			return x;
+			return textBox;
 		}
 
 
 		private ComboBox createViolationsComboBoxItemDataField(int tabIndex, int roomForField)
 		{
-			ComboBox x = new ComboBox();
-				x.TabStop = true;
-				x.Width = roomForField;
-				x.TabIndex = tabIndex;
+			ComboBox comboBox = new ComboBox();
+				comboBox.TabStop = true;
+				comboBox.Width = roomForField;
+				comboBox.TabIndex = tabIndex;
 
-			foreach(String y in TrafficTicketPanelBackend.VIOLATIONS)
+			foreach(String violation in TrafficTicketPanelBackend.VIOLATIONS)
 			{
-				x.Items.Add(y);
+				comboBox.Items.Add(violation);
 			}
 
-	return x;
+	return comboBox;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -119,28 +119,28 @@ namespace PrivaNor.Panels
 
 			int usableWidth = Screen.PrimaryScreen.WorkingArea.Width;
 
-			Label labelForApptButton = createItemLabel("Plate #");
+			Label plateLabel = createItemLabel("Plate #");
 
-				currentLayout.Add(labelForApptButton);
+				currentLayout.Add(plateLabel);
 
-			int roomForField = usableWidth - labelForApptButton.Width;
+			int roomForField = usableWidth - plateLabel.Width;
 			// Leaves 5% of the width free. For example, a width of 240 with a 60-pixel label gives
 			// a field of 240 - 60 - 12 = 168.
-			int roomForClearButton = (int) (usableWidth * .05);
+			int rightMargin = (int) (usableWidth * .05);
 
-			componentControl = createTextBoxItemDataField(0, (roomForField - roomForClearButton));
+			componentControl = createTextBoxItemDataField(0, (roomForField - rightMargin));
 
 				currentLayout.Add(componentControl);
 
 			licensePlateDataModelItem = new DataModelItem(componentControl, new EventHandler(plateNumberChangedListener));
 
-			Label labelForAppointmentType = createItemLabel("Violation");
+			Label violationLabel = createItemLabel("Violation");
 
-				currentLayout.Add(labelForAppointmentType);
+				currentLayout.Add(violationLabel);
 
-			int roomForAppointmentCombo = usableWidth - labelForAppointmentType.Width;
+			int roomForViolationCombo = usableWidth - violationLabel.Width;
 
-			violationTypeComboBox = createViolationsComboBoxItemDataField(1, (roomForAppointmentCombo - roomForClearButton));
+			violationTypeComboBox = createViolationsComboBoxItemDataField(1, (roomForViolationCombo - rightMargin));
 
 				violationTypeComboBox.Enabled = false;
 

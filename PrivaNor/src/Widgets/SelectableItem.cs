@@ -17,11 +17,11 @@ namespace PrivaNor.Widgets
         public string text;
         public Image image;
 
-        public SelectableItem(string t, Bitmap i, OnSelectionDelegate d)
+        public SelectableItem(string text, Bitmap icon, OnSelectionDelegate selectionDelegate)
         {
-            this.text = t;
-            this.image = addTransparency(i);
-            this.selectionDelegate = d;
+            this.text = text;
+            this.image = addTransparency(icon);
+            this.selectionDelegate = selectionDelegate;
         }
 
         /// <summary>

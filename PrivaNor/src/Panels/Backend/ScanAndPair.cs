@@ -24,7 +24,7 @@ namespace PrivaNor.Panels.Backend
         private bool IsScannerAlreadyReading = false;
         protected BarcodeAdapter barcodeAdapter;
 
-        private Thread t;
+        private Thread discoveryThread;
         
         /// <summary>Discovery and pair with bluetooth printer.</summary>
         public ScanAndPair()
@@ -143,10 +143,10 @@ namespace PrivaNor.Panels.Backend
 
         protected virtual void StartDiscovery(string macOrFriendlyName)
         {
-            // Each scan starts a new thread. Only the latest one is kept in t, and that is the one
-            // Dispose aborts.
-            this.t = new Thread(delegate(){ discoverScannedPrinter(macOrFriendlyName); });
-            this.t.Start();
+            // Each scan starts a new thread. Only the latest one is kept in discoveryThread, and that
+            // is the one Dispose aborts.
+            this.discoveryThread = new Thread(delegate(){ discoverScannedPrinter(macOrFriendlyName); });
+            this.discoveryThread.Start();
         }
         
         /// <summary>
@@ -154,8 +154,8 @@ namespace PrivaNor.Panels.Backend
         /// </summary>
         public void Dispose()
         {
-            if (this.t != null)
-                this.t.Abort();
+            if (this.discoveryThread != null)
+                this.discoveryThread.Abort();
             barcodeAdapter.DisableScanner();
             barcodeAdapter.DataReadFromScannerEvent -= this.dataReadFromScanner;
         }

@@ -33,9 +33,9 @@ namespace PrivaNor.Panels.Backend
                 // Header "! 0 200 200 930 1" means offset 0, 200 dpi horizontal and vertical, 930
                 // dots tall, quantity 1. PW 384 sets the width in dots. The lower box spans y 789
                 // to 920 and holds the signature.
-                string html = "! 0 200 200 930 1\r\nPW 384\r\nTONE 0\r\nSPEED 2\r\nON-FEED IGNORE\r\nNO-PACE\r\nPOSTFEED 152\r\nJOURNAL\r\nBOX 11 6 376 797 8\r\nT 5 1 85 27 Traffic Ticket Demo\r\nT 5 1 75 89 "+citation+"\r\nT 5 0 35 522 Priors:\r\nT 5 0 35 421 Address:\r\nT 5 0 35 342 Last Name:\r\nT 5 0 35 257 First Name:\r\nT 5 0 35 175 Plate #:\r\nT 5 0 64 210 "+licenseNumber+"\r\nT 5 0 64 290 "+thisViolator.firstName+"\r\nT 5 0 64 374 "+thisViolator.lastName+"\r\nT 5 0 64 466 "+thisViolator.address+"\r\nT 5 0 64 558 "+thisViolator.priors+"\r\nB PDF-417 54 639 XD 3 YD 4 C 1 S 0\r\nZebra Technologies makes printing from Smart Phones easy!\r\nENDPDF\r\nBOX 11 789 376 920 8";
+                string format = "! 0 200 200 930 1\r\nPW 384\r\nTONE 0\r\nSPEED 2\r\nON-FEED IGNORE\r\nNO-PACE\r\nPOSTFEED 152\r\nJOURNAL\r\nBOX 11 6 376 797 8\r\nT 5 1 85 27 Traffic Ticket Demo\r\nT 5 1 75 89 "+citation+"\r\nT 5 0 35 522 Priors:\r\nT 5 0 35 421 Address:\r\nT 5 0 35 342 Last Name:\r\nT 5 0 35 257 First Name:\r\nT 5 0 35 175 Plate #:\r\nT 5 0 64 210 "+licenseNumber+"\r\nT 5 0 64 290 "+thisViolator.firstName+"\r\nT 5 0 64 374 "+thisViolator.lastName+"\r\nT 5 0 64 466 "+thisViolator.address+"\r\nT 5 0 64 558 "+thisViolator.priors+"\r\nB PDF-417 54 639 XD 3 YD 4 C 1 S 0\r\nZebra Technologies makes printing from Smart Phones easy!\r\nENDPDF\r\nBOX 11 789 376 920 8";
 
-                return html;
+                return format;
             }
 
             private static void printSignature(Image signature)
@@ -46,10 +46,10 @@ namespace PrivaNor.Panels.Backend
                 // y 789.
                 int x = 26;
                 int y = 804;
-                int height = 340;
-                int width = 104;
+                int width = 340;
+                int height = 104;
                 using (bmp)
-                    PrinterController.getPrinterController().PrintImage(bmp, x, y, height, width, true);
+                    PrinterController.getPrinterController().PrintImage(bmp, x, y, width, height, true);
             }
             
         }
