@@ -298,22 +298,19 @@ namespace PrivaNor
 			currentY = selectionPanel.Top + selectionPanel.Height + 10;
 
 			// multicast panel
-			var screen2 = Screen.PrimaryScreen.WorkingArea;
-			centerX = screen2.Width/2 - multicastPanel.Width/2;
+			centerX = screen.Width/2 - multicastPanel.Width/2;
 			multicastPanel.Location = new Point(centerX, currentY);
 			multicastPanel.Size = new Size(numHopsTextBox.Left + numHopsTextBox.Width, 
 				numHopsTextBox.Height);
 
 			// direct broad panel
-			var screen3 = Screen.PrimaryScreen.WorkingArea;
-			centerX = screen3.Width/2 - directBroadPanel.Width/2;
+			centerX = screen.Width/2 - directBroadPanel.Width/2;
 			directBroadPanel.Location = new Point(centerX, currentY);
 			directBroadPanel.Size = new Size(directBroadTextBox.Left + directBroadTextBox.Width,
 				directBroadTextBox.Height);
 
 			// subnet panel
-			var screen4 = Screen.PrimaryScreen.WorkingArea;
-			centerX = screen4.Width/2 - subnetPanel.Width/2;
+			centerX = screen.Width/2 - subnetPanel.Width/2;
 			subnetPanel.Location = new Point(centerX, currentY);
 			subnetPanel.Size = new Size(subnetTextBox.Left + subnetTextBox.Width,
 				subnetTextBox.Height);

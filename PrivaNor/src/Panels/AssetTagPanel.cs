@@ -95,9 +95,8 @@ namespace PrivaNor.Panels
                 {
                     try
                     {
-                        AssetTagLookupScreenController _screenController = screenController;
-                        AssetItem printMe = _screenController.assets[assetIx];
-                        _screenController.printAssetTag(printMe.itemName, printMe.description, printMe.iconName, printMe.iconNameRotated);
+                        AssetItem printMe = screenController.assets[assetIx];
+                        screenController.printAssetTag(printMe.itemName, printMe.description, printMe.iconName, printMe.iconNameRotated);
                     }
                     catch (Exception ex)
                     {

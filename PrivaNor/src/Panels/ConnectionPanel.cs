@@ -63,8 +63,7 @@ namespace PrivaNor.Panels
                 }
                 else if (printer is DiscoveredPrinterUsb)
                 {
-                    DiscoveredPrinterUsb prntr = (DiscoveredPrinterUsb)printer;
-                    printerController.connectUsb(prntr.Address);
+                    printerController.connectUsb(printer.Address);
                 }
             });
             connectionBlocker.Start();
@@ -86,10 +85,10 @@ namespace PrivaNor.Panels
             this.Invoke(new EventHandler(delegate
             {
                 bitmapContainer.LabelText = "Determining Printer Language";
-                determiningLanguageIcon.Image = (Bitmap)PrivaNor.Properties.Resources.printerlanguage;
+                determiningLanguageIcon.Image = PrivaNor.Properties.Resources.printerlanguage;
                 if (ee)
                 {
-                    determiningLanguageIcon.Image = (Bitmap)PrivaNor.Properties.Resources.m2;
+                    determiningLanguageIcon.Image = PrivaNor.Properties.Resources.m2;
                 }
             }));
         }
@@ -100,10 +99,10 @@ namespace PrivaNor.Panels
             {
                 bitmapContainer.LabelText = language.ToString() + " Printer ready";
                 // Any language other than CPCL gets the ZPL ready image.
-                printerReadyIcon.Image = (Bitmap)(language == PrinterLanguage.CPCL ? PrivaNor.Properties.Resources.printerreadycpcl : PrivaNor.Properties.Resources.printerreadyzpl);
+                printerReadyIcon.Image = language == PrinterLanguage.CPCL ? PrivaNor.Properties.Resources.printerreadycpcl : PrivaNor.Properties.Resources.printerreadyzpl;
                 if (ee)
                 {
-                    printerReadyIcon.Image = (Bitmap)PrivaNor.Properties.Resources.m3;
+                    printerReadyIcon.Image = PrivaNor.Properties.Resources.m3;
                 }
             }));
         }
@@ -146,19 +145,19 @@ namespace PrivaNor.Panels
         private void createConnectionButtons()
         {
             connectedIcon = new PictureBox();
-            connectedIcon.Image = (Bitmap)PrivaNor.Properties.Resources.connected;
+            connectedIcon.Image = PrivaNor.Properties.Resources.connected;
             if (ee)
             {
-                connectedIcon.Image = (Bitmap)PrivaNor.Properties.Resources.m1;
+                connectedIcon.Image = PrivaNor.Properties.Resources.m1;
             }
             connectedIcon.SizeMode = PictureBoxSizeMode.StretchImage;
 
             determiningLanguageIcon = new PictureBox();
-            determiningLanguageIcon.Image = (Bitmap)PrivaNor.Properties.Resources.printerlanguageunknown;
+            determiningLanguageIcon.Image = PrivaNor.Properties.Resources.printerlanguageunknown;
             determiningLanguageIcon.SizeMode = PictureBoxSizeMode.StretchImage;
 
             printerReadyIcon = new PictureBox();
-            printerReadyIcon.Image = (Bitmap)PrivaNor.Properties.Resources.printernotready;
+            printerReadyIcon.Image = PrivaNor.Properties.Resources.printernotready;
             printerReadyIcon.SizeMode = PictureBoxSizeMode.StretchImage;
 
             // The array order is the order the icons are handed to the container: connected,

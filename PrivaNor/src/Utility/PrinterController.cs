@@ -618,9 +618,7 @@ namespace PrivaNor.Utility
             int widthOfWidthSense = LongestPossiblePrintWidth;
             try
             {
-                PrivaNor.Utility.PrinterController pc = PrivaNor.Utility.PrinterController.getPrinterController();
-                ZSDK_API.Printer.PrinterLanguage lang = pc.getLanguage();
-                if (lang == ZSDK_API.Printer.PrinterLanguage.CPCL)
+                if (getPrinterController().getLanguage() == PrinterLanguage.CPCL)
                 {
                     int tempWidth = Convert.ToInt32(SGD.GET("media.width_sense.in_dots", zebraPrinterConnection));
                     if (tempWidth > 0)

@@ -170,8 +170,7 @@ namespace PrivaNor.Panels.Backend
                 int startOfFormatName = indexOfDf + DF_COMMAND_LENGTH;
 
                 int formatNameLength = endOfDfContents - startOfFormatName;
-                int formatNameStart = indexOfDf + DF_COMMAND_LENGTH;
-                string s = formatContent.Substring(formatNameStart, formatNameLength);
+                string s = formatContent.Substring(startOfFormatName, formatNameLength);
                 return s.Trim();
             }
             else
@@ -199,8 +198,7 @@ namespace PrivaNor.Panels.Backend
                 int startOfFormatName = indexOfDf + DF_COMMAND_LENGTH;
 
                 int formatNameLength = endOfDfContents - startOfFormatName;
-                int formatNameStart = indexOfDf + DF_COMMAND_LENGTH;
-                string s = formatContent.Substring(formatNameStart, formatNameLength);
+                string s = formatContent.Substring(startOfFormatName, formatNameLength);
                 return s.Trim();
             }
             else
