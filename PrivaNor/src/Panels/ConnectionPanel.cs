@@ -117,11 +117,11 @@ namespace PrivaNor.Panels
                 printerToConnectTo = new DiscoveredPrinterBluetooth(printerToConnectTo.Address, connectionName);
             }
             PrivaNor.Utility.PrivaNorOptions.GetInstance().AddKnownPrinter(printerToConnectTo);
-            // One-shot timer: it fires once after 1500 ms, and a period of -1 disables repeats, so
-            // the ready state stays visible briefly. The callback runs on a thread-pool thread,
+            // One-shot timer: it fires once after 1500 ms, and an infinite period disables repeats,
+            // so the ready state stays visible briefly. The callback runs on a thread-pool thread,
             // which is why goBackToPreviousScreen uses Invoke. The field keeps the timer from being
             // collected before it fires.
-            finishedTimer = new System.Threading.Timer(new System.Threading.TimerCallback(goBackToPreviousScreen), null, SCREEN_FINISHED_SUCCESS_PAUSE, -1);
+            finishedTimer = new System.Threading.Timer(new System.Threading.TimerCallback(goBackToPreviousScreen), null, SCREEN_FINISHED_SUCCESS_PAUSE, Timeout.Infinite);
         }
 
         private void printerErrorEvent(string errorMessage)

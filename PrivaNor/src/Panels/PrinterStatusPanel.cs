@@ -99,7 +99,7 @@ namespace PrivaNor.Panels
         {
             // The "Last Refresh" caption and the value label are added in that order, so the value
             // follows its caption.
-            GridLayout layout = new GridLayout(LEFT_MARGIN, 0, 2);
+            GridLayout layout = new GridLayout(LEFT_MARGIN, TOP_MARGIN, 2);
             layout.Add(createItemLabel("Last Refresh: "));
 
             Label stampLabel = createItemLabel("");
