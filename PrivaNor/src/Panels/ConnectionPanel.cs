@@ -246,14 +246,13 @@ namespace PrivaNor.Panels
         {
             if (ee)
             {
-                // PlaySync blocks until playback ends, so it gets its own thread. This local
-                // shadows the field of the same name.
-                Thread ee = new Thread(new ThreadStart(delegate{
-                    var eeMp3 = new MemoryStream(global::PrivaNor.Properties.Resources.ee);
-                    var player = new SoundPlayer(eeMp3);
+                // PlaySync blocks until playback ends, so it gets its own thread.
+                Thread soundThread = new Thread(new ThreadStart(delegate{
+                    var soundStream = new MemoryStream(global::PrivaNor.Properties.Resources.ee);
+                    var player = new SoundPlayer(soundStream);
                     player.PlaySync();
                     player.Dispose();}));
-                ee.Start();
+                soundThread.Start();
             }
         }
 

@@ -273,7 +273,7 @@ namespace PrivaNor.Panels
 		{
 			if(PlatformUtil.hasTouchScreenSupport())
 			{
-				EventHandler t = delegate
+				EventHandler clearImage = delegate
 				{
 					using (Graphics g = Graphics.FromImage(pictureBox.Image))
 					{
@@ -282,7 +282,7 @@ namespace PrivaNor.Panels
 					pictureBox.Invalidate();
 				};
 		
-				Invoke(t);
+				Invoke(clearImage);
 			}
 		}
 

@@ -13,8 +13,8 @@ namespace PrivaNor.Widgets
         
         private bool isMouseDown;
         private int lastPointX = -1, lastPointY = -1;
-        private Bitmap b;
-        private Graphics g;
+        private Bitmap bitmap;
+        private Graphics graphics;
         private Pen pen;
 
         public SignatureBox(int height)
@@ -40,7 +40,7 @@ namespace PrivaNor.Widgets
             {
                 // Each move draws from the previous point to the current one, so the stroke stays
                 // continuous. A new press sets a fresh start point.
-                g.DrawLine(pen, lastPointX, lastPointY, e.X, e.Y);
+                graphics.DrawLine(pen, lastPointX, lastPointY, e.X, e.Y);
                 // Invalidate so the repaint shows the updated bitmap.
                 base.Invalidate();
                 lastPointX = e.X;
@@ -58,15 +58,15 @@ namespace PrivaNor.Widgets
             base.setWidth(newWidth);
             // Any width change replaces the bitmap with a blank white one, discarding whatever
             // signature was drawn. The old bitmap and its Graphics are disposed.
-            Bitmap old = b;
-            if (g != null)
+            Bitmap old = bitmap;
+            if (graphics != null)
             {
-                g.Dispose();
+                graphics.Dispose();
             }
-            b = new Bitmap(Width, Height);
-            g = Graphics.FromImage(b);
-            g.Clear(Color.White);
-            Image = b;
+            bitmap = new Bitmap(Width, Height);
+            graphics = Graphics.FromImage(bitmap);
+            graphics.Clear(Color.White);
+            Image = bitmap;
             if (old != null)
             {
                 old.Dispose();
@@ -75,18 +75,18 @@ namespace PrivaNor.Widgets
 
         protected override void Dispose(bool disposing)
         {
-            if (g != null)
+            if (graphics != null)
             {
-                g.Dispose();
+                graphics.Dispose();
             }
             if (pen != null)
             {
                 pen.Dispose();
             }
             base.Dispose(disposing);
-            if (b != null)
+            if (bitmap != null)
             {
-                b.Dispose();
+                bitmap.Dispose();
             }
         }
     }

@@ -43,14 +43,14 @@ namespace PrivaNor.Panels.Backend
 		public static void printTicket(TrafficTicketScreenViolators thisViolator, string licenseNumber,
 			string citation, Image signature)
 		{
-			PrinterController pCtr = PrinterController.getPrinterController();
+			PrinterController printerController = PrinterController.getPrinterController();
 
-			pCtr.sendCommand(generateHeader(thisViolator, licenseNumber, citation));
+			printerController.sendCommand(generateHeader(thisViolator, licenseNumber, citation));
 			if(signature != null)
 			{
 				printSignature(signature);
 			}
-			pCtr.sendCommand(ZPLUtilities.DecorateWithFormatPrefix("^XZ"));
+			printerController.sendCommand(ZPLUtilities.DecorateWithFormatPrefix("^XZ"));
 
 		}
 
